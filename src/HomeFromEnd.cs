@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// A simple class encapsulating a menu option
+/// </summary>
+public class HomeFromEnd : MonoBehaviour {
+	public ScreenFader screenFader;
+
+	private void Start() {
+		screenFader.FadeIn();
+	}
+
+	public void Play() {
+		// Ignores clicks during a fade, so the scene loads only once.
+		if (screenFader.Ongoing) {
+			return;
+		}
+
+		CommonSound.Play(CommonSound.Instance.buttonClick);
+		screenFader.FadeOut(() => {
+			SceneManager.LoadScene("Home");
+		});
+	}
+}
