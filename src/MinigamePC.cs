@@ -11,11 +11,13 @@ public class MinigamePC : Minigame
     [Space] public InputField prompt;
     public string command = "shutdown";
 
+    int validatedFrame = -1;
+
 
     void Update()
     {
-        // Return validates every frame while the panel is active. This can happen on the same
-        // frame as the InputField's own submit event.
+        // Return validates while the panel is active. The InputField's own submit event fires on
+        // the same frame, so ValidateInput runs once a frame.
         if (Input.GetKeyDown(KeyCode.Return))
         {
             ValidateInput();
@@ -64,6 +66,9 @@ public class MinigamePC : Minigame
     
     void ValidateInput()
     {
+        if (validatedFrame == Time.frameCount) return;
+        validatedFrame = Time.frameCount;
+
         // The match is exact and case-sensitive.
         if (prompt.text == command)
         {
