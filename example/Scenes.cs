@@ -77,7 +77,7 @@ public static class Scenes
         Device(room, "Phone", 1f, -3.3f, right, SliderPanel<MinigamePhone>(wrapper, "Phone"));
         Device(room, "Radio", 4f, -3f, right, SliderPanel<MinigameRadio>(wrapper, "Radio"));
         var tv = Device(room, "TV", -1f, -1.6f, PlayerMovement.MoveDirection.Unset, TVPanel(wrapper));
-        Device(room, "Window", 0.5f, -1.5f, left, SliderPanel<MinigameWindow>(wrapper, "Window"));
+        Device(room, "Window", 1.5f, -1.4f, left, SliderPanel<MinigameWindow>(wrapper, "Window"));
         room.predefinedBotherings = new List<Room.BotheringPreset> {
             new() { bother = door, time = 2f, audio = Clip("door-knock-loud") },
             new() { bother = pc, time = 5f },
