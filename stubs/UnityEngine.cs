@@ -260,7 +260,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGBA32 = 4 }
 
     // Pixels run row by row from the bottom; coordinates out of range wrap, as Unity's default Repeat mode does.
     public class Texture2D : Object
@@ -353,7 +353,7 @@ namespace UnityEngine
         public float radius = 0.5f;
     }
 
-    public enum KeyCode { None = 0, Return = 13 }
+    public enum KeyCode { Return = 13 }
 
     public static class Input
     {
