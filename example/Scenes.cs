@@ -35,15 +35,14 @@ public static class Scenes
         Button("Home", null, home.Play);
     }
 
+    // The Reference scene's way back Home, with the score and a blinking image.
     static void End()
     {
-        var home = New("HomeFromEnd").AddComponent<HomeFromEnd>();
-        home.screenFader = Common();
+        Reference();
         New("Score").AddComponent<ShowTextScoreValue>().text = New("ScoreText").AddComponent<Text>();
         var blink = New("Blink");
         blink.AddComponent<Image>();
         blink.AddComponent<ImageBlink>();
-        Button("Home", null, home.Play);
     }
 
     static void Game()
