@@ -20,9 +20,9 @@ public class Player : MonoBehaviour
 
     public void ReachedObjective(Bother reachedBother)
     {
-        // Accepts only the current target or the device the player already stands at, so walking
-        // past another device does nothing.
-        if (reachedBother != standingAtBother && reachedBother != CurrentObjective)
+        // Accepts only the current target, or the device the player already stands at while no other
+        // target is set, so walking past another device, or back past the one it left, does nothing.
+        if (reachedBother != CurrentObjective && (CurrentObjective || reachedBother != standingAtBother))
         {
             return;
         }
@@ -48,6 +48,7 @@ public class Player : MonoBehaviour
         // Selecting the device the player already stands at interacts immediately, with no walk.
         if (standingAtBother == selectedBother)
         {
+            NullObjective();
             ReachedObjective(standingAtBother);
             return;
         }

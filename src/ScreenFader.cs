@@ -18,7 +18,7 @@ public class ScreenFader : MonoBehaviour
         {
             uGUIImage = overlayLocation.GetComponent<Image>();
             // Engage fallback if no uGUI overlay was found:
-            uGUIImage = uGUIImage ?? overlayLocation.GetComponentInChildren<Image>(true);
+            uGUIImage = uGUIImage ? uGUIImage : overlayLocation.GetComponentInChildren<Image>(true);
         }
 
 

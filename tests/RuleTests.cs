@@ -37,6 +37,11 @@ public class RuleTests : Playing
         Do("drag Slider 1", "wait 0.5", "click Door", "wait 5");
         Assert.Equal(1, Heard("reachedBother = Door"));
         Assert.False(Open("Door")); // it does not bother
+        Do("click TV", "wait 3", "click Radio", "wait 0.5", "click Door", "wait 4");
+        Assert.Equal(1, Heard("reachedBother = TV")); // the way back passes it
+        Assert.Equal(2, Heard("reachedBother = Door"));
+        Do("click Radio", "wait 0.1", "click Door");
+        Assert.Equal(3, Heard("reachedBother = Door")); // changed its mind
     }
 
     [Fact]
