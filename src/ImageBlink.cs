@@ -33,10 +33,9 @@ public class ImageBlink : MonoBehaviour {
 	}
 
 	private void SwitchState() {
-		bool stateTemp = true;
 		state = !state;
 
-		if (state == stateTemp) {
+		if (state) {
 			image.enabled = true;
 			// Fading in starts from transparent white, replacing any tint on the image.
 			image.color = ColorExtensions.ClearWhite;

@@ -43,7 +43,7 @@ public class Player : MonoBehaviour
 
     public void SetObjective(Bother selectedBother)
     {
-        if ((CurrentObjective == selectedBother)) return;
+        if (CurrentObjective == selectedBother) return;
         
         // Selecting the device the player already stands at interacts immediately, with no walk.
         if (standingAtBother == selectedBother)

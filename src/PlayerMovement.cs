@@ -86,8 +86,7 @@ public class PlayerMovement : MonoBehaviour {
 
 		// With origin -2.5 and ratio 0.334, y = -3.5 gives scale 1.334 and y = -1.5 gives 0.666.
 		float delta = Mathf.Abs(scaleOriginY - transform.position.y);
-		bool top = transform.position.y < scaleOriginY;
-		if (top == true) {
+		if (transform.position.y < scaleOriginY) {
 			amount = 1 + delta * scaleAdjustRatio;
 		} else {
 			amount = 1 - delta * scaleAdjustRatio;
