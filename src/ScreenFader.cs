@@ -159,7 +159,7 @@ public class ScreenFader : MonoBehaviour
         }
 
         // Forces full opacity, since the loop may end with time just below duration.
-        overlay.Alpha = 1f;
+        overlay.Alpha = opaque;
 
         // Waits one frame so the fully opaque overlay is drawn before the callback, for example a
         // scene load.
@@ -173,22 +173,22 @@ public class ScreenFader : MonoBehaviour
 
     public void FadeInFromWhite()
     {
-        FadeIn(Color.white, 1f, transparent, duration, 0f);
+        FadeIn(Color.white, opaque, transparent, duration, 0f);
     }
 
     public void FadeIn()
     {
-        FadeIn(defaultFadeColor, 1f, transparent, duration, 0f);
+        FadeIn(defaultFadeColor, opaque, transparent, duration, 0f);
     }
 
     public void FadeIn(Color fadeFrom)
     {
-        FadeIn(fadeFrom, 1f, transparent, duration, 0f);
+        FadeIn(fadeFrom, opaque, transparent, duration, 0f);
     }
 
     public void FadeIn(float preDelay)
     {
-        FadeIn(defaultFadeColor, 1f, transparent, duration, preDelay);
+        FadeIn(defaultFadeColor, opaque, transparent, duration, preDelay);
     }
 
     public void FadeIn(Color fadeFrom, float initialAlpha, float targetAlpha, float duration, float preDelay)

@@ -9,24 +9,24 @@ public static class TextureUtils {
 
 		// This simplifies to 1 / targetWidth, the UV step per output pixel. Samples land on pixel
 		// corners, not centers.
-		float pixelWidth = 1.0f / (float)srcTex.width * ((float)srcTex.width / (float)targetWidth);
-		float pixelHeight = 1.0f / (float)srcTex.height * ((float)srcTex.height / (float)targetHeight);
+		float pixelWidth = 1.0f / srcTex.width * ((float)srcTex.width / targetWidth);
+		float pixelHeight = 1.0f / srcTex.height * ((float)srcTex.height / targetHeight);
 
 		// Source pixels per output pixel. Going from 64 to 32 wide gives 2, so output x = 5 reads
 		// source x = 10.
-		float xPixelMul = (float)srcTex.width / (float)targetWidth;
-		float yPixelMul = (float)srcTex.height / (float)targetHeight;
+		float xPixelMul = (float)srcTex.width / targetWidth;
+		float yPixelMul = (float)srcTex.height / targetHeight;
 
 		// Pixels run row by row from the bottom, so i % targetWidth is x and i / targetWidth is y.
 		for (int i = 0; i < outPix.Length; ++i) {
 			if (bilinear) {
 				outPix[i] = srcTex.GetPixelBilinear(
-					pixelWidth * ((float)i % targetWidth),
+					pixelWidth * (i % targetWidth),
 					pixelHeight * Mathf.Floor(i / targetWidth)
 				);
 			} else {
 				outPix[i] = srcTex.GetPixel(
-					Mathf.FloorToInt(xPixelMul * ((float)i % targetWidth)),
+					Mathf.FloorToInt(xPixelMul * (i % targetWidth)),
 					Mathf.FloorToInt(yPixelMul * Mathf.Floor(i / targetWidth))
 				);
 			}
