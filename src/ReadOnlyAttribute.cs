@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Add above SerializedField to make this field read-only in Editor but visible in Inspector.
+/// Add above SerializeField to make this field read-only in Editor but visible in Inspector.
 /// Optionally: set linkedBoolPropertyName to link its readonly state to a bool property instead.
 /// Optionally: set indentPropertyLabel to indent the property label itself. Used only if linkedBoolPropertyName specified.
 /// </summary>

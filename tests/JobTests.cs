@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, played as a player would.
+// One test a job the game offers, played as a player would.
 public class JobTests : Playing
 {
     [Fact]
